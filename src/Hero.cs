@@ -80,7 +80,7 @@ public class Hero : MonoBehaviour {
 		// Entering any level records it for the menu's Continue button.
 		PlayerPrefs.SetString ("CurrentLevel", SceneManager.GetActiveScene().name);
 
-		print(PlayerPrefs.GetInt ("DeathCount"));
+		print(PlayerPrefs.GetInt ("count_death"));
 	}
 
 	void FixedUpdate () {
