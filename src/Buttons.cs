@@ -90,8 +90,8 @@ public class Buttons : MonoBehaviour {
 		case "SoundOff":
 			Toggle toggle = gameObject.GetComponent<Toggle> ();
 			Text text = gameObject.GetComponentInChildren<Text>(true);
-			// The toggle has already flipped by the time this runs, so "not on" here means sound
-			// was just switched off.
+			// The toggle flips only after this runs, so "not on" here means sound was on and is
+			// now switched off.
 			if (!toggle.isOn) {
 				PlayerPrefs.SetString ("Sound", "off");
 				if (text != null) {
