@@ -127,9 +127,16 @@ namespace UnityEngine {
 			set { parentTransform = value; value.children.Add (this); }
 		}
 
+		/// <summary>
+		/// A child's position is its localPosition scaled by its parent's, from the parent's position.
+		/// </summary>
 		public Vector3 position {
-			get { return parent == null ? localPosition : parent.position + localPosition; }
-			set { localPosition = parent == null ? value : value - parent.position; }
+			get { return parent == null ? localPosition : parent.position + Scale (localPosition, parent.localScale, false); }
+			set { localPosition = parent == null ? value : Scale (value - parent.position, parent.localScale, true); }
+		}
+
+		static Vector3 Scale (Vector3 v, Vector3 s, bool inverse) {
+			return inverse ? new Vector3 (v.x / s.x, v.y / s.y, v.z / s.z) : new Vector3 (v.x * s.x, v.y * s.y, v.z * s.z);
 		}
 	}
 
