@@ -172,9 +172,9 @@ public static class Example {
 		heroObject.AddComponent<Animator> ();
 		heroObject.AddComponent<Collider2D> ();
 		Hero hero = heroObject.AddComponent<Hero> ();
-		hero.groundCheck = Child (heroObject, "GroundCheck", 0, -1);
-		hero.spawnShellPoint = Child (heroObject, "ShellPoint", 1, 0);
-		hero.spawnDamagePrefab = Child (heroObject, "DamagePoint", 0, 1);
+		hero.groundCheck = Child (heroObject, "CheckGround", 0, -1);
+		hero.spawnShellPoint = Child (heroObject, "GunPoint", 1, 0);
+		hero.spawnDamagePrefab = Child (heroObject, "TextPoint", 0, 1);
 		hero.whatIsGround = new LayerMask { value = 1 << 8 };
 		hero.damageColor = damageColor;
 		hero.shellPrefab = shell;
