@@ -75,7 +75,7 @@ namespace UnityEngine {
 	/// </summary>
 	public class Camera : Component {
 		public float orthographicSize = 5f;
-		public float aspect = 16f / 9f;
+		const float aspect = 16f / 9f;
 
 		public Vector3 WorldToViewportPoint (Vector3 p) {
 			Vector3 d = p - transform.position;
