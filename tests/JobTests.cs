@@ -36,6 +36,7 @@ public class JobTests {
 	static string Scene => SceneManager.GetActiveScene ().name;
 	static Rigidbody2D Body => Find ("Hero").GetComponent<Rigidbody2D> ();
 	static bool Flag (string name, string flag) => Find (name).GetComponent<Animator> ().GetBool (flag);
+	static GameObject[] Loot => Engine.objects.Where (g => g.name.EndsWith ("(Clone)") && g.GetComponent<WaveEffect> () != null).ToArray ();
 	static Color Colour (string name) => Find (name).GetComponent<Renderer> ().material.color;
 
 	[Fact]
@@ -205,7 +206,7 @@ public class JobTests {
 				Run ("shoot", "touch Shell " + name);
 			}
 			Assert.Equal (0, Count (name));
-			GameObject loot = Engine.objects.FirstOrDefault (g => g.name.EndsWith ("(Clone)") && g.GetComponent<WaveEffect> () != null);
+			GameObject loot = Loot.FirstOrDefault ();
 			Assert.True (loot == null || System.Math.Abs (loot.transform.position.y - at.y - (name == "Flyer" ? 1 : 0)) < 0.05);
 			if (loot != null) {
 				Object.Destroy (loot);
@@ -222,7 +223,7 @@ public class JobTests {
 			flyer.GetHit (3);
 		}
 		Run ("wait 0.02");
-		Assert.InRange (Engine.objects.Count (g => g.name.EndsWith ("(Clone)") && g.GetComponent<WaveEffect> () != null), 0, 1);
+		Assert.InRange (Loot.Length, 0, 1);
 	}
 
 	[Fact]
