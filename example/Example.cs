@@ -34,11 +34,11 @@ public static class Example {
 				GameObject button = Find (words [1]);
 				button.SendMessage ("OnMouseDown");
 				button.SendMessage ("OnMouseUp");
-				button.SendMessage ("OnMouseUpAsButton");
 				Toggle toggle = button.GetComponent<Toggle> ();
 				if (toggle != null) {
 					toggle.isOn = !toggle.isOn;
 				}
+				button.SendMessage ("OnMouseUpAsButton");
 				break;
 			case "move2":
 				Find ("Hero").GetComponent<Hero> ().Move (float.Parse (words [1], CultureInfo.InvariantCulture));

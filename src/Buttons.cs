@@ -21,7 +21,7 @@ public class Buttons : MonoBehaviour {
 			// "off" mutes.
 			if (PlayerPrefs.GetString ("Sound") == "off") {
 				Toggle toggle = gameObject.GetComponent<Toggle> ();
-				toggle.isOn = true;
+				toggle.isOn = false;
 				if (text != null) {
 					text.text = "Enable Sound";
 				}
@@ -90,8 +90,8 @@ public class Buttons : MonoBehaviour {
 		case "SoundOff":
 			Toggle toggle = gameObject.GetComponent<Toggle> ();
 			Text text = gameObject.GetComponentInChildren<Text>(true);
-			// The toggle flips only after this runs, so "not on" here means sound was on and is
-			// now switched off.
+			// The toggle has already flipped by the time this runs, so "not on" here means sound
+			// was just switched off.
 			if (!toggle.isOn) {
 				PlayerPrefs.SetString ("Sound", "off");
 				if (text != null) {

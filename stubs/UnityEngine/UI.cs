@@ -11,7 +11,7 @@ namespace UnityEngine.UI {
 	}
 
 	public class Toggle : Component {
-		public bool isOn;
+		public bool isOn = true;
 	}
 }
 
