@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour {
 	/// <summary>
 	/// Hit points; Start overwrites this per enemy type.
 	/// </summary>
-	int hillCount = 3;
+	int healthCount = 3;
 	float rechargeTime  = 0.6f;
 	bool isDead = false;
 	Coroutine shootCoroutine;
@@ -34,25 +34,25 @@ public class Enemy : MonoBehaviour {
 	void Start () {
 		switch (type) {
 		case EnemyType.SoldierLevel1:
-			hillCount = 3;
+			healthCount = 3;
 			break;
 		case EnemyType.SoldierLevel2:
-			hillCount = 4;
+			healthCount = 4;
 			break;
 		case EnemyType.SoldierLevel3:
-			hillCount = 4;
+			healthCount = 4;
 			rechargeTime = 0.4f;
 			break;
 		case EnemyType.FlyLevel1:
-			hillCount = 3;
+			healthCount = 3;
 			rechargeTime = 0.7f;
 			break;
 		case EnemyType.FlyLevel2:
-			hillCount = 4;
+			healthCount = 4;
 			rechargeTime = 0.5f;
 			break;
 		case EnemyType.FlyLevel3:
-			hillCount = 3;
+			healthCount = 3;
 			rechargeTime = 0.4f;
 			break;
 		}
@@ -96,12 +96,12 @@ public class Enemy : MonoBehaviour {
 	}
 
 	public void GetHit (int _damage) {
-		print ("Enemy :: GetHit() " + hillCount + " - " + _damage);
-		hillCount -= _damage;
+		print ("Enemy :: GetHit() " + healthCount + " - " + _damage);
+		healthCount -= _damage;
 		Blink ();
 
 		// isDead guards against a second hit in the same frame running loot and destroy twice.
-		if (hillCount <= 0) {
+		if (healthCount <= 0) {
 			if (!isDead) {
 				isDead = true;
 				isRun = false;

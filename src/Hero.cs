@@ -24,7 +24,7 @@ public class Hero : MonoBehaviour {
 	bool isGrounded = false;
 	bool isFacingRight = true;
 
-	int hillCount = 10;
+	int healthCount = 10;
 	int bullitsCount = 120;
 	bool isDead = false;
 
@@ -39,7 +39,7 @@ public class Hero : MonoBehaviour {
 	float directionInput = 0;
 
 	public int BullitsCount { get { return bullitsCount; } }
-	public int HillCount { get { return hillCount; } }
+	public int HealthCount { get { return healthCount; } }
 
 	void Awake () {
 		nameScene = SceneManager.GetActiveScene ().name;
@@ -47,18 +47,18 @@ public class Hero : MonoBehaviour {
 		// counts.
 		if (nameScene != "scene_1") {
 			bullitsCount = PlayerPrefs.GetInt ("ShellsCount");
-			hillCount = PlayerPrefs.GetInt ("HeartCount");
+			healthCount = PlayerPrefs.GetInt ("HeartCount");
 
 			// Carried counts are raised to at least 120 shells and 10 health, and to at least 15
 			// health on scene_4.
 			if (bullitsCount < 120) {
 				bullitsCount = 120;
 			}
-			if (hillCount < 10) {
-				hillCount = 10;
+			if (healthCount < 10) {
+				healthCount = 10;
 			}
-			if (nameScene == "scene_4" && hillCount < 15) {
-				hillCount = 15;
+			if (nameScene == "scene_4" && healthCount < 15) {
+				healthCount = 15;
 			}
 		}
 	}
@@ -69,7 +69,7 @@ public class Hero : MonoBehaviour {
 		animator = GetComponent<Animator> ();
 
 		countBulletText.text = bullitsCount.ToString ();
-		countHealthText.text = hillCount.ToString ();
+		countHealthText.text = healthCount.ToString ();
 
 		if (PlayerPrefs.GetString ("Sound") == "off") {
 			isOnSound = false;
@@ -100,11 +100,11 @@ public class Hero : MonoBehaviour {
 		}
 		if (coll.gameObject.CompareTag ("Heart")) {
 			// Heart pickups add 1 health up to 15; at 15 the heart is still consumed.
-			if (hillCount < 15) {
-				hillCount += 1;
+			if (healthCount < 15) {
+				healthCount += 1;
 			}
 			Destroy (coll.gameObject);
-			countHealthText.text = hillCount.ToString ();
+			countHealthText.text = healthCount.ToString ();
 		}
 	}
 
@@ -137,14 +137,14 @@ public class Hero : MonoBehaviour {
 	}
 
 	public void GetHit (int damage) {
-		print ("Hero :: GetHit() " + hillCount + " - " + damage);
-		hillCount -= damage;
-		if (hillCount < 0) {
-			hillCount = 0;
+		print ("Hero :: GetHit() " + healthCount + " - " + damage);
+		healthCount -= damage;
+		if (healthCount < 0) {
+			healthCount = 0;
 		}
-		countHealthText.text = hillCount.ToString ();
+		countHealthText.text = healthCount.ToString ();
 		Blink ();
-		if (hillCount <= 0) {
+		if (healthCount <= 0) {
 			if (!isDead) {
 				isDead = true;
 				youDieText.gameObject.SetActive (true);

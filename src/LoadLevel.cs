@@ -10,7 +10,7 @@ public class LoadLevel : MonoBehaviour {
 			// Counts are saved before the scene load so the next level's Hero.Awake can read them
 			// back.
 			PlayerPrefs.SetInt ("ShellsCount", hero.BullitsCount);
-			PlayerPrefs.SetInt ("HeartCount", hero.HillCount);
+			PlayerPrefs.SetInt ("HeartCount", hero.HealthCount);
 
 			switch (SceneManager.GetActiveScene ().name) {
 			case "scene_1":
