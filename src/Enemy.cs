@@ -22,7 +22,7 @@ public class Enemy : MonoBehaviour {
 	Coroutine shootCoroutine;
 	bool isRun = false;
 	Renderer rend;
-	SpriteRenderer spriteRendeder;
+	SpriteRenderer spriteRenderer;
 	Animator animator;
 	bool isOnSound = true;
 	string nameScene = string.Empty;
@@ -64,7 +64,7 @@ public class Enemy : MonoBehaviour {
 		}
 		rend = GetComponent<Renderer> ();
 		animator = GetComponent<Animator> ();
-		spriteRendeder = GetComponent<SpriteRenderer> ();
+		spriteRenderer = GetComponent<SpriteRenderer> ();
 	}
 	
 	void Update () {
@@ -75,13 +75,13 @@ public class Enemy : MonoBehaviour {
 			Vector3 pos = this.gameObject.transform.position;
 			float x;
 			if (isSoldier) {
-				if (spriteRendeder.flipX) {
+				if (spriteRenderer.flipX) {
 					x = pos.x + 0.02f;
 				} else {
 					x = pos.x - 0.02f;
 				}
 			} else {
-				if (spriteRendeder.flipX) {
+				if (spriteRenderer.flipX) {
 					x = pos.x + 0.04f;
 				} else {
 					x = pos.x - 0.04f;
@@ -162,7 +162,7 @@ public class Enemy : MonoBehaviour {
 
 			GameObject shell = Instantiate (shellPrefab, spawnPoint.position, spawnPoint.rotation) ;
 			Bullit bullet = shell.GetComponent<Bullit> ();
-			Rigidbody2D shellRigitBody = shell.GetComponent<Rigidbody2D> ();
+			Rigidbody2D shellRigidBody = shell.GetComponent<Rigidbody2D> ();
 			// Level 1 types leave damage at the prefab's default value.
 			bullet.typeBullet = Bullit.TypeBullet.Enemy;
 
@@ -179,8 +179,8 @@ public class Enemy : MonoBehaviour {
 				bullet.damage = 3;
 			}
 
-			if (spriteRendeder.flipX) {
-				shellRigitBody.velocity = new Vector2 (80, 0);
+			if (spriteRenderer.flipX) {
+				shellRigidBody.velocity = new Vector2 (80, 0);
 				Vector3 shellSprite = shell.transform.localScale;
 				shellSprite.x = shellSprite.x * -1;
 				shell.transform.localScale = shellSprite;
@@ -193,7 +193,7 @@ public class Enemy : MonoBehaviour {
 				}
 
 			} else {
-				shellRigitBody.velocity = new Vector2 (-80, 0);
+				shellRigidBody.velocity = new Vector2 (-80, 0);
 			}
 
 			if (isOnSound) {

@@ -175,15 +175,15 @@ public class Hero : MonoBehaviour {
 		}
 		bullitsCount -= 1;
 		GameObject shell = Instantiate (shellPrefab, spawnShellPoint.position, spawnShellPoint.rotation) ;
-		Rigidbody2D shellRigitBody = shell.GetComponent<Rigidbody2D> ();
+		Rigidbody2D shellRigidBody = shell.GetComponent<Rigidbody2D> ();
 		if (!isFacingRight) {
 			Vector3 shellSprite = shell.transform.localScale;
 			shellSprite.x = shellSprite.x * -1;
 			shell.transform.localScale = shellSprite;
 
-			shellRigitBody.velocity = new Vector2 (-80, 0);
+			shellRigidBody.velocity = new Vector2 (-80, 0);
 		} else {
-			shellRigitBody.velocity = new Vector2 (80, 0);
+			shellRigidBody.velocity = new Vector2 (80, 0);
 		}
 
 		if (isOnSound) {

@@ -4,12 +4,12 @@ public class WaveEffect : MonoBehaviour {
 	Vector3 target;
 	float startPositionY;
 	float speed = 0.5f;
-	float waleHeight = 0.5f;
+	float waveHeight = 0.5f;
 
 	void Start () {
 		startPositionY = transform.position.y;
 
-		target = new Vector3 (transform.position.x, transform.position.y + waleHeight, transform.position.z);
+		target = new Vector3 (transform.position.x, transform.position.y + waveHeight, transform.position.z);
 	}
 
 	void Update () {
@@ -17,12 +17,12 @@ public class WaveEffect : MonoBehaviour {
 
 		// Unlike DamageText, this turns back at the top, bobbing between the start height and 0.5
 		// above it.
-		if (transform.position.y >= startPositionY + waleHeight) {
-			target.y -= waleHeight;
+		if (transform.position.y >= startPositionY + waveHeight) {
+			target.y -= waveHeight;
 		}
 
 		if (transform.position.y <= startPositionY) {
-			target.y += waleHeight;
+			target.y += waveHeight;
 		}
 	}
 }
