@@ -205,10 +205,10 @@ public class Enemy : MonoBehaviour {
 
 	void Blink() {
 		rend.material.color = damageColor;
-		StartCoroutine (restoreHeroColor ());
+		StartCoroutine (restoreEnemyColor ());
 	}
 
-	IEnumerator restoreHeroColor() {
+	IEnumerator restoreEnemyColor() {
 		yield return new WaitForSeconds (0.2f);
 		// A lerp factor of 1 returns white outright, so this simply resets the tint after 0.2 s.
 		rend.material.color = Color.Lerp(rend.material.color, Color.white, 1f);
