@@ -1,4 +1,4 @@
-// The jobs of the game and the rules they rest on, played through the example's scenes and commands.
+// What a player does in the game and the rules it rests on, played through the example's scenes and commands.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -8,8 +8,8 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-public class JobTests {
-	public JobTests () {
+public class GameTests {
+	public GameTests () {
 		PlayerPrefs.stored.Clear ();
 		Advertisement.ready = true;
 		Advertisement.result = ShowResult.Finished;
